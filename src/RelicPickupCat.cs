@@ -1,0 +1,14 @@
+using Project.Utility;
+using UnityEngine;
+
+public class RelicPickupCat : MonoBehaviour
+{
+    /// <summary>
+    /// Any collider entering collects the relic and removes the pickup.
+    /// </summary>
+    private void OnTriggerEnter2D(Collider2D collision)
+    {
+        Singleton<GameMaster>.Instance.hasCatRelic = true;
+        Destroy(this.gameObject);
+    }
+}
