@@ -23,7 +23,7 @@ namespace UnityEngine
             return Live().FirstOrDefault(c => (layerMask & 1 << c.gameObject.layer) != 0 && Overlap(c.bounds, box, 0) && Overlap(c.bounds, box, 1));
         }
 
-        private static List<Collider2D> Live() => Engine.Active().SelectMany(g => g.components).OfType<Collider2D>().Where(c => c.enabled).ToList();
+        private static List<Collider2D> Live() => Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled).ToList();
 
         private static bool Overlap(Bounds a, Bounds b, int axis) => a.Min(axis) < b.Max(axis) - eps && b.Min(axis) < a.Max(axis) - eps;
 
@@ -34,7 +34,7 @@ namespace UnityEngine
         internal static void Simulate()
         {
             HashSet<(Collider2D, Collider2D)> met = new HashSet<(Collider2D, Collider2D)>();
-            foreach (Rigidbody2D body in Engine.Active().Select(g => g.GetComponent<Rigidbody2D>()).Where(b => b != null).ToList())
+            foreach (Rigidbody2D body in Object.FindObjectsOfType<Rigidbody2D>())
             {
                 if (Move(body, 0, body.velocity.x * step, met))
                 {
