@@ -28,49 +28,52 @@ public class ActivateableGate : MonoBehaviour
     }
 
     /// <summary>
-    /// Does nothing if already open, so repeated plate triggers don't restart the slide from the
-    /// closed end.
+    /// Does nothing if already open or opening, so repeated plate triggers don't restart the slide
+    /// from the closed end; a slide still running the other way is stopped where it is.
     /// </summary>
     public void OpenGate()
     {
         if (!isOpen)
         {
+            StopAllCoroutines();
             StartCoroutine(OpenGateCoroutine());
         }
     }
 
     private IEnumerator OpenGateCoroutine()
     {
+        // The flag flips as the slide starts, so calls made mid-slide see where the gate is going.
+        isOpen = true;
+        Vector2 startPos = transform.position;
         // Time-based lerp: with moveTime 1 and 60 fps the gate covers about 1/60 of the way per
         // frame; the final snap below lands it exactly.
         for (float t = 0; t < moveTime; t += Time.deltaTime)
         {
-            transform.position = Vector3.Lerp(closedPos, openPos, t / moveTime);
+            transform.position = Vector3.Lerp(startPos, openPos, t / moveTime);
             yield return null;
         }
         transform.position = openPos;
-        // The flag flips only after the motion finishes, so calls made mid-slide still see the
-        // previous state.
-        isOpen = true;
     }
 
     public void CloseGate()
     {
         if (isOpen)
         {
+            StopAllCoroutines();
             StartCoroutine(CloseGateCoroutine());
         }
     }
 
     private IEnumerator CloseGateCoroutine()
     {
+        isOpen = false;
+        Vector2 startPos = transform.position;
         for (float t = 0; t < moveTime; t += Time.deltaTime)
         {
-            transform.position = Vector3.Lerp(openPos, closedPos, t / moveTime);
+            transform.position = Vector3.Lerp(startPos, closedPos, t / moveTime);
             yield return null;
         }
         transform.position = closedPos;
-        isOpen = false;
     }
 
     /// <summary>
@@ -78,30 +81,32 @@ public class ActivateableGate : MonoBehaviour
     /// </summary>
     public void ToggleGate()
     {
+        StopAllCoroutines();
         StartCoroutine(ToggleGateCoroutine());
     }
 
     private IEnumerator ToggleGateCoroutine()
     {
+        Vector2 startPos = transform.position;
         if (isOpen)
         {
+            isOpen = false;
             for (float t = 0; t < moveTime; t += Time.deltaTime)
             {
-                transform.position = Vector3.Lerp(openPos, closedPos, t / moveTime);
+                transform.position = Vector3.Lerp(startPos, closedPos, t / moveTime);
                 yield return null;
             }
             transform.position = closedPos;
-            isOpen = false;
         }
         else
         {
+            isOpen = true;
             for (float t = 0; t < moveTime; t += Time.deltaTime)
             {
-                transform.position = Vector3.Lerp(closedPos, openPos, t / moveTime);
+                transform.position = Vector3.Lerp(startPos, openPos, t / moveTime);
                 yield return null;
             }
             transform.position = openPos;
-            isOpen = true;
         }
     }
 }

@@ -9,6 +9,9 @@ public class CameraZoomBlend : MonoBehaviour
     public CinemachineVirtualCamera mainCam;
     public CinemachineVirtualCamera zoomCam;
 
+    // Colliders now in the zone; the zoom camera stays on until the last one leaves.
+    private int insideCount;
+
     void Start()
     {
         // Starts off so the main camera is live at load.
@@ -17,11 +20,13 @@ public class CameraZoomBlend : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
+        insideCount++;
         zoomCam.enabled = true;
     }
 
     private void OnTriggerExit2D(Collider2D collision)
     {
-        zoomCam.enabled = false;
+        insideCount--;
+        zoomCam.enabled = insideCount > 0;
     }
 }

@@ -70,6 +70,7 @@ public class CharacterControllerCat : CharacterControllerState
         {
             Debug.Log("Changed to Druid");
             owner.ChangeState(owner.stateMove);
+            return;
         }
 
         if (!isDashing)

@@ -94,11 +94,11 @@ public class CharacterControllerFish : CharacterControllerState
     }
 
     /// <summary>
-    /// Leaving any Water-tagged trigger returns to the druid, even mid-jump.
+    /// Leaving any Water-tagged trigger as the fish returns to the druid, even mid-jump.
     /// </summary>
     private void OnTriggerExit2D(Collider2D collision)
     {
-        if (collision.CompareTag("Water"))
+        if (enabled && collision.CompareTag("Water"))
         {
             Debug.Log("Changed to Druid");
             owner.ChangeState(owner.stateMove);

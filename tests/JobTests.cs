@@ -138,6 +138,13 @@ public class JobTests : Play
         Assert.True(player.stateMove.enabled);
         Assert.Equal(3f, rig.gravityScale);
         Assert.True(position.x > 32);
+
+        // Sent back from the water as the cat, without the fish relic, it stays the cat.
+        master.hasFishRelic = false;
+        Place(24, 1);
+        Key("OnDashPress");
+        Wait(1f);
+        Assert.True(player.stateCat.enabled);
     }
 
     [Fact]
@@ -192,6 +199,12 @@ public class JobTests : Play
         box.position = new Vector3(44, 0.5f, 0);
         Wait(1.2f);
         Assert.Equal(1.5, gate.position.y, 0.01);
+        // A box that leaves while the gate is still opening closes it too.
+        box.position = new Vector3(47, 0.5f, 0);
+        Wait(0.5f);
+        box.position = new Vector3(44, 0.5f, 0);
+        Wait(1.2f);
+        Assert.Equal(1.5, gate.position.y, 0.01);
 
         ActivateableGate startedOpen = new GameObject("Gate").AddComponent<ActivateableGate>();
         startedOpen.isStartedOpen = true;
@@ -221,8 +234,14 @@ public class JobTests : Play
         Load("Level1");
         GameObject text = Find<Sign>().text;
         Assert.False(text.activeSelf);
-        Place(10, 1);
+        Place(9.5f, 1);
         Wait(0.05f);
+        Assert.True(text.activeSelf);
+        // The bear's attack trigger comes and goes while the druid stays.
+        Key("OnAttackPress");
+        Wait(1.1f);
+        Key("OnAttackRelease");
+        Wait(1f);
         Assert.True(text.activeSelf);
         Place(7, 1);
         Wait(0.05f);
@@ -237,6 +256,12 @@ public class JobTests : Play
         Assert.False(zone.zoomCam.enabled);
         Place(60, 1);
         Wait(0.05f);
+        Assert.True(zone.zoomCam.enabled);
+        // The bear's attack trigger comes and goes while the druid stays.
+        Key("OnAttackPress");
+        Wait(1.1f);
+        Key("OnAttackRelease");
+        Wait(1f);
         Assert.True(zone.zoomCam.enabled);
         Place(55, 1);
         Wait(0.05f);

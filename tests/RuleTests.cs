@@ -110,8 +110,9 @@ public class RuleTests : Play
         second.AddComponent<BoxCollider2D>();
         second.AddComponent<Rigidbody2D>();
         box.position = new Vector3(46.5f, 0.5f, 0);
+        Wait(0.5f);
         second.transform.position = new Vector3(47.5f, 0.5f, 0);
-        Wait(1.2f);
+        Wait(0.7f);
         gate.OpenGate();
         Wait(0.05f);
         Assert.Equal(4.5, gate.transform.position.y, 0.01);
