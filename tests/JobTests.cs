@@ -237,11 +237,7 @@ public class JobTests : Play
         Place(9.5f, 1);
         Wait(0.05f);
         Assert.True(text.activeSelf);
-        // The bear's attack trigger comes and goes while the druid stays.
-        Key("OnAttackPress");
-        Wait(1.1f);
-        Key("OnAttackRelease");
-        Wait(1f);
+        BearAttack();
         Assert.True(text.activeSelf);
         Place(7, 1);
         Wait(0.05f);
@@ -257,11 +253,7 @@ public class JobTests : Play
         Place(60, 1);
         Wait(0.05f);
         Assert.True(zone.zoomCam.enabled);
-        // The bear's attack trigger comes and goes while the druid stays.
-        Key("OnAttackPress");
-        Wait(1.1f);
-        Key("OnAttackRelease");
-        Wait(1f);
+        BearAttack();
         Assert.True(zone.zoomCam.enabled);
         Place(55, 1);
         Wait(0.05f);

@@ -44,4 +44,13 @@ public abstract class Play
     protected static void Key(string message, object value = null) => player.gameObject.SendMessage(message, value);
 
     protected static void Place(float x, float y) => player.transform.position = new Vector3(x, y, 0);
+
+    // A whole bear attack: its trigger comes and goes while the druid stays where it is.
+    protected static void BearAttack()
+    {
+        Key("OnAttackPress");
+        Wait(1.1f);
+        Key("OnAttackRelease");
+        Wait(1f);
+    }
 }
