@@ -45,8 +45,7 @@ public class ActivateableGate : MonoBehaviour
         // The flag flips as the slide starts, so calls made mid-slide see where the gate is going.
         isOpen = true;
         Vector2 startPos = transform.position;
-        // Time-based lerp: with moveTime 1 and 60 fps the gate covers about 1/60 of the way per
-        // frame; the final snap below lands it exactly.
+        // Time-based lerp over moveTime seconds; the final snap below lands it exactly.
         for (float t = 0; t < moveTime; t += Time.deltaTime)
         {
             transform.position = Vector3.Lerp(startPos, openPos, t / moveTime);

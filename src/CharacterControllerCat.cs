@@ -113,8 +113,7 @@ public class CharacterControllerCat : CharacterControllerState
 
         //Dash until reached max length or something blocks it
         float startPos = transform.position.x;
-        // With dashLength 5 the loop stops once the body is 5 units from where it started, in
-        // either direction.
+        // The loop stops once the body is dashLength from where it started, in either direction.
         while (Mathf.Abs(startPos - transform.position.x) < dashLength)
         {
             Vector2 tempVelocity = rig.velocity;

@@ -44,8 +44,8 @@ public class MovingPlatform : MonoBehaviour
 
     private IEnumerator MoveToPoint(Vector2 startPoint, Vector2 endPoint)
     {
-        // With moveTime 5 the platform covers about a fifth of the way each second; there is no
-        // final snap, so it can stop a tiny bit short.
+        // Covers the way in moveTime seconds; there is no final snap, so it can stop a tiny bit
+        // short.
         for (float t = 0; t < moveTime; t += Time.deltaTime)
         {
             transform.position = Vector3.Lerp(startPoint, endPoint, t / moveTime);
